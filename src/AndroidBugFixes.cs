@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AndroidBugFixes : MonoBehaviour {
+	void Awake () {	
+	}
+}
