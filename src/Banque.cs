@@ -137,6 +137,7 @@ public class Banque : MonoBehaviour {
 		Unibiller.initiatePurchase (purchasableId, string.Empty);
 	}
 	public static void restore(){
+		Unibiller.restoreTransactions();
 	}
 	public static int getPurchaseCount(string purchasableId){
 		return Unibiller.GetPurchaseCount(purchasableId);

@@ -75,9 +75,13 @@ public class Config : MonoBehaviour {
 	void Awake(){
 		instance = this;	
 		Application.targetFrameRate = fps;
+		if(useHost2) host = host2;
+		if(useHost3) host = host3;
 	}
 
 	void Start () {
+		CheckVersion();
+		GetAbBanque();
 	}
 
 	private void GetAbBanque(){

@@ -50,11 +50,11 @@ public class FX : MonoBehaviour
 	{
 		if(bFadeOut == true)
 		{
-			this.FadeOut(0);
+			StartCoroutine(this.FadeOut(0));
 		}
 		else if(bFadeIn == true)
 		{
-			this.FadeIn(0);
+			StartCoroutine(this.FadeIn(0));
 		}
 	}
 	

@@ -57,7 +57,7 @@ public class FadeOut : MonoBehaviour {
 	public IEnumerator DestroyFader()
 	{
 		ScreenFaderGO.SetActive (false);
-		DestroyOldFaders();
+		StartCoroutine(DestroyOldFaders());
 		yield break;
 	}
 

@@ -1,0 +1,3 @@
+public class CurrentBundleVersion {
+	public static readonly string shortVersion = "1.0";
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MyPlayerPrefs {
+	public static int GetInt(string key, int defaultValue){
+		return PlayerPrefs.GetInt(key, defaultValue);
+	}
+
+	public static void SetInt(string key, int value){
+		PlayerPrefs.SetInt(key, value);
+		PlayerPrefs.Save();
+	}
+}
