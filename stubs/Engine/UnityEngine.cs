@@ -125,7 +125,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component { }
 
 	public class Coroutine
 	{
@@ -160,7 +159,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool awoken, started;
 
