@@ -168,7 +168,7 @@ public class FX : MonoBehaviour
 	}
 	private void setPosition(Vector3 p)
 	{
-		transform.localPosition = p;
+		transform.position = p;
 	}
 	private void setLastPosition()
 	{

@@ -8,7 +8,7 @@ public class FreeOffer : MonoBehaviour {
 	}
 
 
-	void start () {
+	void Start () {
 		instance = this;
 	}
 	public void OnClick()

@@ -68,6 +68,8 @@ public class FacebookFxTests : SceneTest
 	{
 		EngineLoop.Run(0.1f);
 		GameObject sprite = GameObject.Find("Sprite");
+		sprite.transform.parent = new GameObject("Canvas").transform;
+		sprite.transform.parent.position = new Vector3(40, 50, 0);
 		foreach ((string dir, float x, float y) in new[] { ("horizontal", 10f, 20f), ("vertical", 10f, 20f), ("horizontalout", 110f, 20f), ("verticalout", 10f, 120f) })
 		{
 			sprite.transform.position = new Vector3(300, 300, 0);

@@ -18,6 +18,7 @@ public class GatewayTests : SceneTest
 		Assert.True(Config.GetInstance().abBanqueInit);
 		Assert.True(Find<Banque>("Banque").Initialised);
 		Assert.True(Facebook.Unity.FB.IsInitialized);
+		Assert.Same(Find<FreeOffer>("FreeOffer"), FreeOffer.GetInstance());
 		Assert.Empty(server.Sent("ts_nrj"));
 		EngineLoop.Run(10);
 		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
