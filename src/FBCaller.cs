@@ -196,7 +196,7 @@ public class FBCaller : MonoBehaviour
 		if(FbInit && MyPlayerPrefs.GetInt("fb_already_spent", 0) == 0)
 		{
 			Debug.Log("fb event init TrackFirstTimeSpender");
-			FB.LogAppEvent("FirstTimeSpender", default(float?),  null);
+			FB.LogAppEvent("FirstTimeSpender", null,  null);
 			MyPlayerPrefs.SetInt("fb_already_spent", 1);
 		}
 	}

@@ -11,17 +11,17 @@ public class buyOnclick : MonoBehaviour {
 		
 		// Track Pixel Conversion
 		if(productId == "inapp1"){ 			// 3.99$
-			FBCaller.GetInstance().TrackTryToBuy((float) 2.793f, "EUR");
+			FBCaller.GetInstance().TrackTryToBuy(2.793f, "EUR");
 		}else if(productId == "inapp2"){ 	// 4.99$
-			FBCaller.GetInstance().TrackTryToBuy((float) 3.4929998f, "EUR");
+			FBCaller.GetInstance().TrackTryToBuy(3.4929998f, "EUR");
 		}else if(productId == "inapp3"){	// 8.99$
-			FBCaller.GetInstance().TrackTryToBuy((float) 6.2929997f, "EUR");
+			FBCaller.GetInstance().TrackTryToBuy(6.2929997f, "EUR");
 		}else if(productId == "inapp4"){	// 19.99$
-			FBCaller.GetInstance().TrackTryToBuy((float) 13.993f, "EUR");
+			FBCaller.GetInstance().TrackTryToBuy(13.993f, "EUR");
 		}else if(productId == "inapp5"){	// 49.99$
-			FBCaller.GetInstance().TrackTryToBuy((float) 34.993f, "EUR");
+			FBCaller.GetInstance().TrackTryToBuy(34.993f, "EUR");
 		}else if(productId == "earlybird"){	// 9.99$
-			FBCaller.GetInstance().TrackTryToBuy((float) 6.9929996f, "EUR");
+			FBCaller.GetInstance().TrackTryToBuy(6.9929996f, "EUR");
 		}
 		
 		Debug.Log("buyOnClick " + product);
