@@ -103,11 +103,9 @@ public class Banque : MonoBehaviour {
 			Messenger.Broadcast<string>(PURCHASE_COMPLETE, e.PurchasedItem.Id);
 			AppsFlyerTracking.TrackPurchase(e.PurchasedItem.isoCurrencySymbol.ToString(), ""+((float) (e.PurchasedItem.priceInLocalCurrency) * 0.7f));
 		}else{
-			string wwwError = www.error;
-			string wwwText  = www.text;
 			GetWWWCrypt retour = GetWWWCrypt.GetInstance();
 			SortedDictionary<string, string> dataToSend = new SortedDictionary<string, string>();
-			dataToSend.Add("error", "valideReceipt " + wwwError + " " + wwwText + " " + e.Receipt);
+			dataToSend.Add("error", "valideReceipt " + www.error + " " + www.text + " " + e.Receipt);
 
 			retour.POST("gateway.php?action=bank_error", dataToSend, delegate(SortedDictionary<string, string> SD2) {
 			}, delegate() {

@@ -52,17 +52,15 @@ public class GetTimeStamp : MonoBehaviour {
 	{	
 		callback = c;	
 		Debug.LogWarning ("GetServerTime");
-		GetWWWCrypt W =  GetWWWCrypt.GetInstance();
+		GetWWWCrypt retour =  GetWWWCrypt.GetInstance();
 		SortedDictionary<string,string> SD = new SortedDictionary<string,string>();
-		W.POST (url, SD, new GetWWWCrypt.CallbackEventHandler(CallbackGetServerTime),
-					    	new GetWWWCrypt.CallbackEventErrorHandler(delegate() { }));
+		retour.POST (url, SD, CallbackGetServerTime, delegate() { });
 		yield return 1;
 	}
 
 	public static void CallbackGetServerTime(SortedDictionary<string,string> SD)
 	{
-		string time = SD ["time"];
-		int intTime = int.Parse (time);
+		int intTime = int.Parse (SD ["time"]);
 
 		lastServerTime = intTime;
 
